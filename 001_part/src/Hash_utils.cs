@@ -1,0 +1,14 @@
+using System;
+
+namespace Basicas
+{
+  public class Hash_utils
+  {
+    public static unsafe uint get_Hash_uint(Hash* hash, uint n)
+    {
+      int r = (IntPtr)Module1.bt((int)hash, n) != IntPtr.Zero ? 1 : 0;
+
+      return (uint)r;
+    }
+  }
+}
