@@ -268,7 +268,7 @@ namespace Basicas
       
       count = unchecked(m + 1);
       
-      argv = (char**)Module1.dy(count <= 0x3FFFFFFF ? count << 2 : uint.MaxValue);
+      argv = (char**)Module1.dy(count <= uint.MaxValue / sizeof(char*) ? count * (uint)sizeof(char*) : uint.MaxValue);
       result = argv;
       
       ip = cmdline;
@@ -291,8 +291,8 @@ namespace Basicas
         {
           *ip = '\x0';
           ip++;
-          *(int*)argv = (int)ip;
-          argv = (char**)((byte*)argv + 4);
+          *argv = ip;
+          argv++;
           
           c = *ip;
           while (c != '\"' && c != 0)
@@ -336,15 +336,15 @@ namespace Basicas
             *op = '\x0';
           }
           
-          if (*ip != 0)
+          if (c != 0)
           {
             ip++;
           }
         }
         else
         {
-          *(int*)argv = (int)ip;
-          argv = (char**)((byte*)argv + 4);
+          *argv = ip;
+          argv++;
           
           while (*ip != ' ')
           {
@@ -370,7 +370,7 @@ namespace Basicas
         }
       }
       
-      *(int*)argv = 0;
+      *argv = null;
       
       return result;
     }
