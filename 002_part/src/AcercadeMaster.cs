@@ -133,7 +133,7 @@ class AcercadeMaster: Form
 		// Producto secundario instalado, pero que no ha corrido
 		// Comprueba los restantes productos.
 		bool no_one = true;
-		string path   = Application.StartupPath + "\\";
+		string path   = Application.StartupPath + Path.DirectorySeparatorChar;
 	    string[] Lista = System.IO.Directory.GetFiles(path, "*.master");
 		uint m = (uint)Lista.Length;
 		j = 0;

@@ -112,6 +112,17 @@ class Administrador: Form
 		colores();
 	}
 
+	public		unsafe void	agrega(int Id, IntPtr image, char *nombre)
+	{
+		grupothread grupo = new grupothread(image, nombre);
+		grupo.ThreadId = Id;
+		grupo.avisa_cerrar = cierre_forzado;
+		grupo.Location = new Point(10,  8 + 32 * (int)n);
+		Controls.Add(grupo);
+		Array.Resize(ref grupos, (int)n + 1);
+		grupos[n++] = grupo;
+	}
+
 	private void	InitializeComponent() {
 		AutoScaleBaseSize   = new Size(5,  13);
 		ClientSize   = new Size(440,  273);
