@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
+using System.Threading;
 using System.Windows.Forms;
 using ControlesAt;
 using Xunit;
@@ -99,5 +101,39 @@ public unsafe class PruebasVentanas
 			Assert.False(acerca.Controls[2].Visible);	// sin otros instalados
 			acerca.Close();
 		}
+	}
+
+	[Fact]
+	public void arranque_corre_los_productos_y_el_visor_los_cierra()
+	{
+		string x = Path.Combine(Application.StartupPath, "X.dll");
+		File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Producto.exe"), x, true);
+		CultureInfo.CurrentUICulture = new CultureInfo("en-US");
+		try
+		{
+			FormMaster.arranca(new[] { "X", "Falta" });
+		}
+		finally
+		{
+			File.Delete(x);
+		}
+
+		MC.Visor1.Show();
+		Control fila = MC.Visor1.Controls.Cast<Control>().Single();
+		Assert.Equal("X Running", fila.Controls[1].Text + " " + fila.Controls[2].Text);
+		((Button)fila.Controls[3]).PerformClick();
+		for (int i = 0; i < 100 && fila.Controls[2].Text != "Ended"; i++)
+		{
+			Thread.Sleep(50);
+			Application.DoEvents();
+		}
+		Assert.Equal("Ended", fila.Controls[2].Text);
+		Assert.False(fila.Controls[3].Visible);
+
+		Assert.Equal(new[] { "X 1.0.0.0", "Falta " }, MC.Acercade1.Controls.OfType<ContainerControl>()
+			.Where(c => c.Controls.Count == 4)
+			.Select(c => c.Controls[1].Text + " " + c.Controls[2].Text));
+		Assert.Equal("Aerotri Manager", MC.MasterM.Text);
+		MC.Visor1.Hide();
 	}
 }
