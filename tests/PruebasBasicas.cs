@@ -65,6 +65,9 @@ public unsafe class PruebasBasicas
 		Assert.Equal(new[] { "uno", "dos tres", "cu\\\"atro" }, Cadenas(argv));
 		_nogcVarios.unscape(argv[2]);
 		Assert.Equal("cu\"atro", new string(argv[2]));
+		char* r = (char*)Marshal.StringToHGlobalUni("a\\\0XY");	// barra final; lo que sigue al fin queda
+		_nogcVarios.unscape(r);
+		Assert.Equal("a\0\0XY", new string(r, 0, 5));
 
 		Assert.Equal(new[] { "a\"b c", "d" }, Cadenas(Parte("\"a\\\"b c\" d")));
 		Assert.Equal(new[] { "x", "y" }, Cadenas(Parte(" \tx\n y \t")));

@@ -390,7 +390,7 @@ namespace Basicas
           *s = *d;
           s++;
           d++;
-        } while (*d != 0);
+        } while (*(s - 1) != 0 && *d != 0);
       }
       *s = '\x0';
     }
