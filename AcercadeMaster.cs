@@ -69,8 +69,8 @@ class AcercadeMaster: Form
 
 	private Label LblFecha;
 	private Label LblVersion;
-	private BaseLabel label2;
-	private BaseLabel label3;
+	private BaseLabel LblCargados;
+	private BaseLabel LblInstalados;
 	private Label LblTitulo0;
     private Label LblIcono;
     private Label LblTitulo1;
@@ -174,9 +174,9 @@ class AcercadeMaster: Form
 				{
 					height += 16;
 					
-					label3.RefLocation   = new Point(20,  (int)height);
+					LblInstalados.RefLocation   = new Point(20,  (int)height);
 					no_one = false;
-					label3.Visible = true;
+					LblInstalados.Visible = true;
 
 					// Encabezado de etiqueta existente
 					height += 32;
@@ -209,8 +209,8 @@ class AcercadeMaster: Form
 		LblTitulo1 = new Label();
 		LblFecha = new Label();
 		LblVersion = new Label();
-		label2 = new BaseLabel();
-		label3 = new BaseLabel();
+		LblCargados = new BaseLabel();
+		LblInstalados = new BaseLabel();
 		GBox1 = new ContainerControl();
 		GBox1.SuspendLayout();
 		this.SuspendLayout();
@@ -255,14 +255,14 @@ class AcercadeMaster: Form
 		LblVersion.TabIndex = 4;
 		LblVersion.TextAlign = ContentAlignment.TopCenter;
 
-		label2.Font = new Font("Verdana", 9.75F, FontStyle.Bold);
-		label2.RefLocation = new Point(20,  132);
-		label2.TabIndex = 5;
+		LblCargados.Font = new Font("Verdana", 9.75F, FontStyle.Bold);
+		LblCargados.RefLocation = new Point(20,  132);
+		LblCargados.TabIndex = 5;
 
-		label3.RefLocation = new Point(20,  172);
-		label3.TabIndex = 6;
-		label3.Font = label2.Font;
-		label3.Visible = false;
+		LblInstalados.RefLocation = new Point(20,  172);
+		LblInstalados.TabIndex = 6;
+		LblInstalados.Font = LblCargados.Font;
+		LblInstalados.Visible = false;
 
 		// 
 		// GBox1
@@ -282,8 +282,8 @@ class AcercadeMaster: Form
 		AutoScaleBaseSize = new Size(5, 13);
 		ClientSize = new Size(342, 415);
 		Controls.Add(GBox1);
-		Controls.Add(label2);
-		Controls.Add(label3);
+		Controls.Add(LblCargados);
+		Controls.Add(LblInstalados);
 		FormBorderStyle = FormBorderStyle.FixedSingle;
 		MaximizeBox = false;
 		MinimizeBox = false;
@@ -328,8 +328,8 @@ class AcercadeMaster: Form
 		LblVersion.Text = "Versión 1.3";
 		LblFecha.Text = "28 de agosto de 2014";
 
-		label2.Text = "Programas cargados";
-		label3.Text = "Otras componentes instaladas";
+		LblCargados.Text = "Programas cargados";
+		LblInstalados.Text = "Otras componentes instaladas";
 	}
 
 	void etiquetas_eng()
@@ -340,8 +340,8 @@ class AcercadeMaster: Form
 		LblVersion.Text = "Version 1.3";
 		LblFecha.Text = "28th August, 2014";
 
-		label2.Text = "Loaded programs";
-		label3.Text = "Other installed products";
+		LblCargados.Text = "Loaded programs";
+		LblInstalados.Text = "Other installed products";
 	}
 	
 	void etiquetas_it()
@@ -352,7 +352,7 @@ class AcercadeMaster: Form
 		LblVersion.Text = "Versione 1.2.2";
 		LblFecha.Text = "28 agosto 2014";
 
-		label2.Text = "Programmi caricati";
-		label3.Text = "Altri componenti installati";
+		LblCargados.Text = "Programmi caricati";
+		LblInstalados.Text = "Altri componenti installati";
 	}
 }

@@ -65,13 +65,13 @@ class Administrador: Form
 			Controls.Add(botcerrar);
 		}
 
-		public void		botcerrar_Click(object A_0, EventArgs A_1)
+		public void		botcerrar_Click(object sender, EventArgs e)
 		{
 		        if (avisa_cerrar != null)
     			    avisa_cerrar(ThreadId, grado);
 		}
 
-		public void		botcerrar_EnabledChanged(object A_0, EventArgs A_1)
+		public void		botcerrar_EnabledChanged(object sender, EventArgs e)
 		{
 		    Color minicolor;
 			if (botcerrar.Enabled)
@@ -203,7 +203,7 @@ class Administrador: Form
 			__actualiza((int)j, new string(estado), cerrar);
 	}
 
-	private void		Administrador_Closing(object	__unnamed000, CancelEventArgs	e)
+	private void		Administrador_Closing(object	sender, CancelEventArgs	e)
 	{
 		e.Cancel = true;
 		Hide();

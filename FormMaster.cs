@@ -37,10 +37,10 @@ unsafe class FormMaster: Form
 		etiquetas(idioma);
 
 		uint n = (uint)productos.Length;
-		Modulo *modulos = (Modulo *)Module1.dy(n * (uint)sizeof(Modulo));
-		PerThreadData *threads = (PerThreadData *)Module1.dy(n * (uint)sizeof(PerThreadData));
-		IntPtr *images = (IntPtr *)Module1.dy(n * (uint)sizeof(IntPtr));
-		char **nombres = (char **)Module1.dy(n * (uint)sizeof(char *));
+		Modulo *modulos = (Modulo *)Module1.reserva_nogc(n * (uint)sizeof(Modulo));
+		PerThreadData *threads = (PerThreadData *)Module1.reserva_nogc(n * (uint)sizeof(PerThreadData));
+		IntPtr *images = (IntPtr *)Module1.reserva_nogc(n * (uint)sizeof(IntPtr));
+		char **nombres = (char **)Module1.reserva_nogc(n * (uint)sizeof(char *));
 		hilos = new Thread[n];
 		for (uint j = 0; j < n; j++)
 		{
@@ -85,7 +85,7 @@ unsafe class FormMaster: Form
 
 	static char *nativa(string s)
 	{
-		char *p = (char *)Module1.dy((uint)(s.Length + 1) * sizeof(char));
+		char *p = (char *)Module1.reserva_nogc((uint)(s.Length + 1) * sizeof(char));
 		for (int i = 0; i < s.Length; i++)
 			p[i] = s[i];
 		p[s.Length] = '\x0';

@@ -9,13 +9,13 @@ static unsafe class Module1
   public static IntPtr MasterIcon = new Bitmap(32, 32).GetHicon();
 
   // Memoria nogc: no se mueve ni se recoge
-  public static void* dy(uint size)
+  public static void* reserva_nogc(uint size)
   {
     return Marshal.AllocHGlobal((IntPtr)(long)size).ToPointer();
   }
 
   // Casilla de la clave n en la Hash, o null; 0xFFFFFFFF marca una casilla vacía
-  public static uint* bt(Hash* hash, uint n)
+  public static uint* busca_clave(Hash* hash, uint n)
   {
     uint N = hash->N;
     uint* ppio = (uint*)hash->ppio;

@@ -268,7 +268,7 @@ namespace Basicas
       
       count = unchecked(m + 1);
       
-      argv = (char**)Module1.dy(count <= uint.MaxValue / sizeof(char*) ? count * (uint)sizeof(char*) : uint.MaxValue);
+      argv = (char**)Module1.reserva_nogc(count <= uint.MaxValue / sizeof(char*) ? count * (uint)sizeof(char*) : uint.MaxValue);
       result = argv;
       
       ip = cmdline;
