@@ -3,10 +3,6 @@ using ControlesAt;
 
 class MC
 {
-    public MC()
-    {
-    }
-
     public static string ManualPath = null;
     public static MessageBoxAT MessageBox = null;
     public static FormMaster MasterM = null;

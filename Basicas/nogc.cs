@@ -81,11 +81,11 @@ namespace Basicas
         {
           if (ch != '0')
           {
-            r = unchecked((ushort)(w | r));
+            r |= w;
           }
-          kcif = unchecked((byte)(kcif + 1));
+          kcif++;
           cifras += 1;
-          w = unchecked((ushort)((uint)w << 1));
+          w <<= 1;
           ch = *cifras;
           if (ch == 0)
           {
@@ -116,15 +116,15 @@ namespace Basicas
         {
           if (ch == '-')
           {
-            i = unchecked((ushort)(w & @default | i));
+            i |= (ushort)(w & @default);
           }
           else if (ch != '0')
           {
-            i = unchecked((ushort)(w | i));
+            i |= w;
           }
-          kcif = unchecked((byte)(kcif + 1));
+          kcif++;
           cifras += 1;
-          w = unchecked((ushort)((uint)w << 1));
+          w <<= 1;
           ch = *cifras;
           if (ch == 0)
           {
@@ -133,7 +133,7 @@ namespace Basicas
         }
       }
       
-      return unchecked((ushort)(-w & @default | i));
+      return (ushort)(-w & @default | i);
     }
     
     public static void b16_str_rev(ushort n, byte* cifras)
@@ -141,10 +141,10 @@ namespace Basicas
       do
       {
         byte t;
-        t = unchecked((byte)((uint)(n & 1) + '0'));
+        t = (byte)((n & 1) + '0');
         *cifras = t;
         cifras += 1;
-        n = unchecked((ushort)((uint)n >> 1));
+        n >>= 1;
       } while (n != 0);
       *cifras = 0;
     }
@@ -153,17 +153,17 @@ namespace Basicas
     {
       byte t;
       
-      kcifras = unchecked((byte)(((byte)(kcifras + 255) & 15) + 1));
+      kcifras = (byte)(((kcifras - 1) & 15) + 1);
       
       if (kcifras != 0)
       {
         do
         {
-          kcifras = unchecked((byte)(kcifras + 255));
-          t = unchecked((byte)((uint)(n & 1) + '0'));
+          kcifras--;
+          t = (byte)((n & 1) + '0');
           *cifras = t;
           cifras += 1;
-          n = unchecked((ushort)((uint)n >> 1));
+          n >>= 1;
         } while (kcifras != 0);
       }
       
@@ -182,12 +182,12 @@ namespace Basicas
         }
         else
         {
-          t = unchecked((byte)((uint)(n & 1) + '0'));
+          t = (byte)((n & 1) + '0');
         }
         
         *cifras = t;
-        mask = unchecked((ushort)((uint)mask >> 1));
-        n = unchecked((ushort)((uint)n >> 1));
+        mask >>= 1;
+        n >>= 1;
         cifras += 1;
       } while (mask != 0);
       *cifras = 0;
@@ -217,7 +217,7 @@ namespace Basicas
           break;
         }
         
-        m = unchecked(m + 1);
+        m++;
         
         if (c == '\"')
         {
@@ -266,7 +266,7 @@ namespace Basicas
         }
       }
       
-      count = unchecked(m + 1);
+      count = m + 1;
       
       argv = (char**)Module1.reserva_nogc(count <= uint.MaxValue / sizeof(char*) ? count * (uint)sizeof(char*) : uint.MaxValue);
       result = argv;
