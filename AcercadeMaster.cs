@@ -44,9 +44,9 @@ class AcercadeMaster: Form
 			else
 			{
 				char *p;
-				p = (char *)inforet->version;
+				p = inforet->version;
 				lblversion.Text = p == null ? "???" : new string(p);
-				p = (char *)inforet->fecha;
+				p = inforet->fecha;
 				lblfecha.Text = p == null ? "???" : new string(p);
 			}
 			lblversion.RefLocation   = new Point(196,  10);
@@ -81,7 +81,7 @@ class AcercadeMaster: Form
 				 IntPtr *images, char **nombres)
 	{
 		//Icono
-		Icon = Icon.FromHandle((IntPtr)Module1.MasterIcon);
+		Icon = Icon.FromHandle(Module1.MasterIcon);
 
 		InitializeComponent();
 
@@ -116,7 +116,7 @@ class AcercadeMaster: Form
 				if (!repe)
 				{
 					// Muestra el icono de cada producto
-					grupoproducto gprod = new grupoproducto(pmodulo, (InfoRetrived *)((byte *)pthread + 272),
+					grupoproducto gprod = new grupoproducto(pmodulo, &pthread->inforet,
 						*pimages, nombremodulo);
 					gprod.Location = new Point(40,  (int)height);
 
@@ -154,7 +154,7 @@ class AcercadeMaster: Form
 				for (uint i = 0; i < n; ++i, ++pmodulo)
 				{
 					// Igualdad de cadenas
-					if (string.CompareOrdinal(new string((char *)(pmodulo->nombre)), dllname) == 0)
+					if (string.CompareOrdinal(new string(pmodulo->nombre), dllname) == 0)
 					{
 						repe = true;
 						break;
@@ -295,11 +295,9 @@ class AcercadeMaster: Form
 
 	private void colores()
 	{
-		Color minicolor = System.Drawing.Color.FromArgb(-1514018);
-		BackColor = minicolor;
+		BackColor = Color.FromArgb(-1514018);
 
-		Color azulito = System.Drawing.Color.FromArgb(-2238259);
-		GBox1.BackColor = azulito;
+		GBox1.BackColor = Color.FromArgb(-2238259);
 	}
 
 	public void etiquetas(uint _idioma)

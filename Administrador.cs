@@ -51,8 +51,7 @@ class Administrador: Form
 			botcerrar.TextAlign   = ContentAlignment.MiddleCenter;
 		    	botcerrar.Text   = "Cerrar";
 			botcerrar.FlatStyle   = FlatStyle.Popup;
-			Color miColor = System.Drawing.Color.FromArgb(-1580844);
-			botcerrar.BackColor = miColor;
+			botcerrar.BackColor = Color.FromArgb(-1580844);
 			botcerrar.TabIndex   = 3;
 			botcerrar.Click += botcerrar_Click;
 			botcerrar.EnabledChanged += botcerrar_EnabledChanged;
@@ -73,16 +72,13 @@ class Administrador: Form
 
 		public void		botcerrar_EnabledChanged(object sender, EventArgs e)
 		{
-		    Color minicolor;
 			if (botcerrar.Enabled)
 			{
-				minicolor = System.Drawing.Color.FromArgb(-1580844);
-				botcerrar.BackColor = minicolor;
+				botcerrar.BackColor = Color.FromArgb(-1580844);
 			}
 			else
 			{
-				minicolor = System.Drawing.Color.FromArgb(-1514018);
-				botcerrar.BackColor = minicolor;
+				botcerrar.BackColor = Color.FromArgb(-1514018);
 			}
 		}
 	}
@@ -97,7 +93,7 @@ class Administrador: Form
 	private string textocierra;
 	private string textofuerza;
 
-	public unsafe Administrador(CerrarProceso_delegate _delegado) {
+	public Administrador(CerrarProceso_delegate _delegado) {
 		parent_cierra = _delegado;
 		TextoBold = new Font("Microsoft Sans Serif", 9.25f, FontStyle.Bold);
 		TextoFuerzaBold = new Font("Microsoft Sans Serif", 8.25f, FontStyle.Bold);
@@ -105,7 +101,7 @@ class Administrador: Form
 		InitializeComponent();
 
 		//Icono
-		Icon = Icon.FromHandle((IntPtr)Module1.MasterIcon);
+		Icon = Icon.FromHandle(Module1.MasterIcon);
 
 		n = 0;
 		AcceptButton = null;
@@ -216,8 +212,7 @@ class Administrador: Form
 
 	private void colores()
 	{
-		Color minicolor = System.Drawing.Color.FromArgb(-1514018);
-		BackColor = minicolor;
+		BackColor = Color.FromArgb(-1514018);
 	}
 
 	public void etiquetas(uint _idioma)

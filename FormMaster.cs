@@ -16,7 +16,7 @@ unsafe class FormMaster: Form
 	public FormMaster()
 	{
 		Text = "Aerotri Manager";
-		Icon = Icon.FromHandle((IntPtr)Module1.MasterIcon);
+		Icon = Icon.FromHandle(Module1.MasterIcon);
 		Menu = new MainMenu(new MenuItem[] {
 			new MenuItem(MC.Visor1.Text, delegate { MC.Visor1.Show(); }),
 			new MenuItem(MC.Acercade1.Text, delegate { MC.Acercade1.ShowDialog(this); }) });
